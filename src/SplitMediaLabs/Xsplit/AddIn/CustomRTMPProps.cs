@@ -14,6 +14,7 @@ using System.Windows.Forms;
 using SplitMediaLabs.Xsplit.AddinFramework;
 using SplitMediaLabs.Xsplit.AddinFramework.Classes;
 using XSplit.ControlLibrary;
+using Utils = SplitMediaLabs.Xsplit.AddinFramework.Utils;
 
 namespace SplitMediaLabs.Xsplit.AddIn
 {
@@ -725,11 +726,11 @@ namespace SplitMediaLabs.Xsplit.AddIn
                         };
                         bool success;
                         using (new WaitCursor())
-                            success = oAuth.CheckRtmp(args);
+                            success = OAuth.CheckRtmp(args);
 
                         if (!success)
                         {
-                            var oauth = (OAuthCustom)oAuth;
+                            var oauth = (OAuthCustom)OAuth;
                             // The credentials message is shown only when the connection failed or
                             // was rejected. Any other failure returns false with no message.
                             if (oauth._connectSuccess != true || oauth._connectionRejected == true)
@@ -3196,6 +3197,9 @@ namespace SplitMediaLabs.Xsplit.AddIn
             this.numMaxBitrate.BeforeUpdateEditText += new XSplit.ControlLibrary.NumericUpDownEx.BeforeUpdateEditTextHandler(this.numMaxBitrate_BeforeUpdateEditText);
             this.numMaxBitrate.ValueChanged += new System.EventHandler(this.numMaxBitrate_ValueChanged);
             this.numMaxBitrate.Validated += new System.EventHandler(this.numMaxBitrate_Validated);
+            this.numMaxBitrate.KeyUp += new System.Windows.Forms.KeyEventHandler(this.numMaxBitrate_KeyUp);
+            this.numMaxBitrate.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.numMaxBitrate_MouseWheel);
+            this.numMaxBitrate.Click += new System.EventHandler(this.numMaxBitrate_Click);
             // 
             // lblNMaxBitrate
             // 
@@ -3227,6 +3231,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
             this.cboCodec1.Size = new System.Drawing.Size(154, 21);
             this.cboCodec1.TabIndex = 8;
             this.cboCodec1.SelectedIndexChanged += new System.EventHandler(this.cboCodec_SelectedIndexChanged);
+            this.cboCodec1.Leave += new System.EventHandler(this.cboCodec_Leave);
             // 
             // grpAudioEncoding
             // 
