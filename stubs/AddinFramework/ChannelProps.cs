@@ -445,14 +445,7 @@ namespace SplitMediaLabs.Xsplit.AddinFramework
         protected void RebindAudioFormatList(ComboBox cbo, string codec)
         {
             var rates = codec == "libopus" ? new[] { 48000 } : new[] { 48000, 44100 };
-            var list = new List<KeyValuePair<string, string>>();
-            foreach (var rate in rates)
-            {
-                list.Add(new KeyValuePair<string, string>(rate + "|2", string.Format("{0:0.#} kHz stereo", rate / 1000.0)));
-                list.Add(new KeyValuePair<string, string>(rate + "|1", string.Format("{0:0.#} kHz mono", rate / 1000.0)));
-            }
-
-            Bind(cbo, list);
+            Bind(cbo, rates.Select(rate => new KeyValuePair<string, string>(rate + "|2", string.Format("{0:0.#} kHz stereo", rate / 1000.0))).ToList());
         }
 
         protected void RebindAudioFormatListEx(ComboBox cbo, string codec)

@@ -121,7 +121,7 @@ namespace StandInHost
 
             var client = new TcpClient();
             _testConnection = client;
-            client.BeginConnect(uri.Host, uri.IsDefaultPort || uri.Port < 0 ? 1935 : uri.Port, result =>
+            client.BeginConnect(uri.Host, Port(uri), result =>
             {
                 try
                 {
@@ -155,9 +155,15 @@ namespace StandInHost
             return new Uri(url);
         }
 
+        /// <summary>The URL's port, or RTMP's 1935 when it names none.</summary>
+        private static int Port(Uri uri)
+        {
+            return uri.IsDefaultPort || uri.Port < 0 ? 1935 : uri.Port;
+        }
+
         private static TcpClient Connect(Uri uri)
         {
-            return new TcpClient(uri.Host, uri.IsDefaultPort || uri.Port < 0 ? 1935 : uri.Port);
+            return new TcpClient(uri.Host, Port(uri));
         }
     }
 }

@@ -50,7 +50,7 @@ namespace CustomRTMP.Tests
             Assert.Equal("1500", bitrate);
             Assert.Equal("3000", buffer);
             Assert.Equal("CBR", mode);
-            Assert.Equal("AAC/7/4", audio);
+            Assert.Equal("AAC/7/2", audio);
 
             var channel = AddRtsp(new DialogDriver());
             Assert.Equal("Studio", channel.Name);

@@ -2505,6 +2505,8 @@ namespace SplitMediaLabs.Xsplit.AddIn
             {
                 chkSpecifyCredentials.Checked = false;
             }
+            if (isSrt)
+                txtStreamName.Text = "";
 
             txtStreamName.Enabled = chkSpecifyCredentials.Enabled = !isSrt;
 
