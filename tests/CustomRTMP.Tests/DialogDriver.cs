@@ -47,7 +47,9 @@ namespace CustomRTMP.Tests
                         }
                         else
                         {
-                            OnPopup(form);
+                            // Posted, so that a message box the popup opens is answered too.
+                            var popup = form;
+                            popup.BeginInvoke(new Action(() => OnPopup(popup)));
                         }
                     }
                 };
