@@ -34,11 +34,12 @@ namespace XSplit.ControlLibrary
                     Name = "btn" + result,
                 };
                 _pnlButtons.Controls.Add(button);
-                if (AcceptButton == null)
+                // The buttons come from right to left: the last is the affirmative one.
+                AcceptButton = button;
+                if (CancelButton == null)
                 {
-                    AcceptButton = button;
+                    CancelButton = button;
                 }
-                CancelButton = button;
             }
         }
 

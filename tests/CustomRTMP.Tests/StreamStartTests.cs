@@ -24,7 +24,7 @@ namespace CustomRTMP.Tests
         }
 
         /// <summary>Runs with the two switches set, clearing what OAuthCustom caches for the life of the process.</summary>
-        private static void WithConfig(string validate, string skipPortCheck, Action action)
+        internal static void WithConfig(string validate, string skipPortCheck, Action action)
         {
             SetConfig(validate, skipPortCheck);
             try
@@ -47,7 +47,7 @@ namespace CustomRTMP.Tests
             }
         }
 
-        private static int ClosedPort()
+        internal static int ClosedPort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -2103,9 +2103,8 @@ namespace SplitMediaLabs.Xsplit.AddIn
         void lbl_MouseDown(object sender, MouseEventArgs e)
         {
             var lbl = sender as Label;
-            // The button images change only while the label is disabled; an enabled label keeps
-            // its current image.
-            if (lbl.Enabled)
+            // A disabled label keeps its current image.
+            if (!lbl.Enabled)
                 return;
 
             lbl.BackgroundImage = CustomRTMP.Properties.Resources.button_bg_down;
@@ -2114,7 +2113,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
         void lbl_MouseHover(object sender, EventArgs e)
         {
             var lbl = sender as Label;
-            if (lbl.Enabled)
+            if (!lbl.Enabled)
                 return;
 
             lbl.BackgroundImage = CustomRTMP.Properties.Resources.button_bg_hover;
@@ -2123,7 +2122,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
         void lbl_MouseLeave(object sender, EventArgs e)
         {
             var lbl = sender as Label;
-            if (lbl.Enabled)
+            if (!lbl.Enabled)
                 return;
 
             lbl.BackgroundImage = CustomRTMP.Properties.Resources.button_bg;
@@ -2132,7 +2131,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
         void lbl_MouseUp(object sender, MouseEventArgs e)
         {
             var lbl = sender as Label;
-            if (lbl.Enabled)
+            if (!lbl.Enabled)
                 return;
 
             lbl.BackgroundImage = CustomRTMP.Properties.Resources.button_bg_hover;
@@ -2141,7 +2140,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
         void lbl_Leave(object sender, EventArgs e)
         {
             var lbl = sender as Label;
-            if (lbl.Enabled)
+            if (!lbl.Enabled)
                 return;
 
             lbl.BackgroundImage = CustomRTMP.Properties.Resources.button_bg;
