@@ -197,6 +197,10 @@ namespace SplitMediaLabs.Xsplit.AddinFramework
                 isAdding = true;
             }
 
+            // Size and frame rate follow the stage unless the output has its own.
+            UseDefaultStageResolution = Channel == null || !Channel.DontUseDefaultMixerResolution;
+            UseDefaultStageFPS = Channel == null || !Channel.DontUseDefaultMixerFPS;
+
             // The host lets the dialog adjust the channel before it fixes the channel's settings.
             OnBeforeFixChannelSettings(!isAdding);
             OnBeforeFixChannelSettings(!isAdding, isAdding);

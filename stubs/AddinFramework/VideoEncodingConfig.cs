@@ -153,6 +153,7 @@ namespace SplitMediaLabs.Xsplit.AddinFramework
             this.tblFields.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tblFields.Location = new System.Drawing.Point(8, 8);
             this.tblFields.Name = "tblFields";
+            this.tblFields.AutoSize = true;
             this.tblFields.Size = new System.Drawing.Size(344, 300);
             // 
             // the fields
