@@ -8,14 +8,6 @@ namespace CustomRTMP.Tests
 {
     public class CredentialsTests
     {
-        private static void FillRtsp(CustomRtmpProps d)
-        {
-            Type(d, "txtName", "Studio");
-            Find<ComboBox>(d, "cboServiceType").SelectedValue = "rtsp";
-            Type(d, "txtRtmpUrl", "rtsp://127.0.0.1:8554/live");
-            Type(d, "txtStreamName", "key1");
-        }
-
         private static System.Action<Form> Answer(string username, string password, string button)
         {
             return popup =>

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using Thread = System.Threading.Thread;
 using System.Windows.Forms;
 using SplitMediaLabs.Xsplit.AddIn;
 using SplitMediaLabs.Xsplit.AddinFramework;
@@ -88,6 +92,84 @@ namespace CustomRTMP.Tests
         public static void Click(Control parent, string name)
         {
             Find<Button>(parent, name).PerformClick();
+        }
+
+        /// <summary>Types an RTSP output into the dialog.</summary>
+        public static void FillRtsp(CustomRtmpProps d, string name = "Studio")
+        {
+            Type(d, "txtName", name);
+            Find<ComboBox>(d, "cboServiceType").SelectedValue = "rtsp";
+            Type(d, "txtRtmpUrl", "rtsp://127.0.0.1:8554/live");
+            Type(d, "txtStreamName", "key1");
+            Type(d, "txtLink", "");
+        }
+
+        /// <summary>Types an RTMP output on this machine's port into the dialog.</summary>
+        public static void FillRtmp(CustomRtmpProps d, int port)
+        {
+            Type(d, "txtName", "Live");
+            Type(d, "txtRtmpUrl", "rtmp://127.0.0.1:" + port + "/live");
+            Type(d, "txtStreamName", "abc");
+        }
+
+        /// <summary>Raises a control's event as Windows Forms does, e.g. "OnClick".</summary>
+        public static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
+        /// <summary>A server on this machine that accepts and reads until stopped.</summary>
+        public static TcpListener Server()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var client = listener.AcceptTcpClient();
+                        new Thread(() => Drain(client)) { IsBackground = true }.Start();
+                    }
+                }
+                catch (SocketException)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
+        }
+
+        public static int Port(TcpListener listener)
+        {
+            return ((IPEndPoint)listener.LocalEndpoint).Port;
+        }
+
+        /// <summary>A port on this machine where nothing listens.</summary>
+        public static int ClosedPort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = Port(listener);
+            listener.Stop();
+            return port;
+        }
+
+        private static void Drain(TcpClient client)
+        {
+            var buffer = new byte[65536];
+            try
+            {
+                using (var stream = client.GetStream())
+                {
+                    while (stream.Read(buffer, 0, buffer.Length) > 0)
+                    {
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
         }
     }
 }

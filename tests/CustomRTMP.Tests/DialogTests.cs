@@ -13,10 +13,7 @@ namespace CustomRTMP.Tests
         {
             var dialog = driver.Run(null, d =>
             {
-                Type(d, "txtName", name);
-                Find<ComboBox>(d, "cboServiceType").SelectedValue = "rtsp";
-                Type(d, "txtRtmpUrl", "rtsp://127.0.0.1:8554/live");
-                Type(d, "txtStreamName", "key1");
+                FillRtsp(d, name);
                 Click(d, "btnOK");
             });
             Assert.Equal(DialogResult.OK, driver.Result);

@@ -12,55 +12,6 @@ namespace CustomRTMP.Tests
 {
     public class HostJobsTests
     {
-        /// <summary>A server on this machine that accepts and reads until stopped.</summary>
-        private static TcpListener Server()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        var client = listener.AcceptTcpClient();
-                        new Thread(() =>
-                        {
-                            var buffer = new byte[65536];
-                            try
-                            {
-                                using (var stream = client.GetStream())
-                                {
-                                    while (stream.Read(buffer, 0, buffer.Length) > 0)
-                                    {
-                                    }
-                                }
-                            }
-                            catch (Exception)
-                            {
-                            }
-                        }) { IsBackground = true }.Start();
-                    }
-                }
-                catch (SocketException)
-                {
-                }
-            }) { IsBackground = true }.Start();
-            return listener;
-        }
-
-        private static void FillRtmp(CustomRtmpProps d, int port)
-        {
-            Type(d, "txtName", "Live");
-            Type(d, "txtRtmpUrl", "rtmp://127.0.0.1:" + port + "/live");
-            Type(d, "txtStreamName", "abc");
-        }
-
-        private static void Raise(Control control, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
-        }
-
         [Fact]
         public void StreamDelay_NeedsTheSubscription_ThenIsSavedInMilliseconds()
         {
@@ -81,7 +32,7 @@ namespace CustomRTMP.Tests
                 driver.Host.SetSubscription("DelayServer", true);
                 var dialog = driver.Run(null, d =>
                 {
-                    FillRtmp(d, ((IPEndPoint)server.LocalEndpoint).Port);
+                    FillRtmp(d, Port(server));
                     Find<CheckBox>(d, "chkStreamDelay").Checked = true;
                     Find<NumericUpDown>(d, "numStreamDelay").Value = 15;
                     Click(d, "btnOK");
@@ -109,7 +60,7 @@ namespace CustomRTMP.Tests
                 var imageOnPress = false;
                 var dialog = driver.Run(null, d =>
                 {
-                    FillRtmp(d, ((IPEndPoint)server.LocalEndpoint).Port);
+                    FillRtmp(d, Port(server));
                     var button = Find<Label>(d, "lblTestBW");
                     Raise(button, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
                     imageOnPress = button.BackgroundImage != null;
@@ -129,7 +80,7 @@ namespace CustomRTMP.Tests
                 var refused = new DialogDriver();
                 refused.Run(null, d =>
                 {
-                    FillRtmp(d, StreamStartTests.ClosedPort());
+                    FillRtmp(d, ClosedPort());
                     Raise(Find<Label>(d, "lblTestBW"), "OnClick", EventArgs.Empty);
                 });
                 Assert.StartsWith("The bandwidth test failed: ", refused.Messages[0]);
@@ -142,10 +93,7 @@ namespace CustomRTMP.Tests
             var driver = new DialogDriver();
             var dialog = driver.Run(null, d =>
             {
-                Type(d, "txtName", "Studio A");
-                Find<ComboBox>(d, "cboServiceType").SelectedValue = "rtsp";
-                Type(d, "txtRtmpUrl", "rtsp://127.0.0.1:8554/live");
-                Type(d, "txtStreamName", "key1");
+                FillRtsp(d, "Studio A");
                 Click(d, "btnOK");
             });
             var channel = dialog.Channel;

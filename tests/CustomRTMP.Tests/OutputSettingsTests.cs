@@ -13,15 +13,6 @@ namespace CustomRTMP.Tests
 {
     public class OutputSettingsTests
     {
-        private static void FillRtsp(CustomRtmpProps d)
-        {
-            Type(d, "txtName", "Studio");
-            Find<ComboBox>(d, "cboServiceType").SelectedValue = "rtsp";
-            Type(d, "txtRtmpUrl", "rtsp://127.0.0.1:8554/live");
-            Type(d, "txtStreamName", "key1");
-            Type(d, "txtLink", "");
-        }
-
         [Fact]
         public void ValidationOnOk_ShowsTheMessageFocusesTheFieldAndSavesNothing()
         {
@@ -132,15 +123,12 @@ namespace CustomRTMP.Tests
         [Fact]
         public void AudioRecordingAndAdapter_AreSavedAndShownAgainOnEdit()
         {
-            var server = new TcpListener(IPAddress.Loopback, 0);
-            server.Start();
+            var server = Server();
             var driver = new DialogDriver();
             var adapters = new List<object>();
             var dialog = driver.Run(null, d =>
             {
-                Type(d, "txtName", "Live");
-                Type(d, "txtRtmpUrl", "rtmp://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/live");
-                Type(d, "txtStreamName", "abc");
+                FillRtmp(d, Port(server));
                 Find<CheckBox>(d, "rtmp1ch").Checked = true;
                 Find<ComboBox>(d, "cboAudioFormat").SelectedIndex = 1;
                 var bitrate = Find<ComboBox>(d, "cboAudioBitrate");

@@ -16,9 +16,7 @@ namespace CustomRTMP.Tests
         {
             return driver.Run(null, d =>
             {
-                Type(d, "txtName", "Live");
-                Type(d, "txtRtmpUrl", "rtmp://127.0.0.1:" + port + "/live");
-                Type(d, "txtStreamName", "abc");
+                FillRtmp(d, port);
                 Click(d, "btnOK");
             });
         }
@@ -47,24 +45,14 @@ namespace CustomRTMP.Tests
             }
         }
 
-        internal static int ClosedPort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         [Fact]
         public void ConnectionCheckOnOk_SavesWithAServerAndRefusesWithout()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
+            var listener = Server();
             try
             {
                 var driver = new DialogDriver();
-                var dialog = AddRtmp(driver, ((IPEndPoint)listener.LocalEndpoint).Port);
+                var dialog = AddRtmp(driver, Port(listener));
                 Assert.Equal(DialogResult.OK, driver.Result);
                 Assert.Empty(driver.Messages);
                 Assert.Equal("rtmp", dialog.Channel.ServiceType);

@@ -12,19 +12,10 @@ namespace CustomRTMP.Tests
 {
     public class VideoEncodingTests
     {
-        private static void FillRtsp(CustomRtmpProps d)
-        {
-            Type(d, "txtName", "Enc");
-            Find<ComboBox>(d, "cboServiceType").SelectedValue = "rtsp";
-            Type(d, "txtRtmpUrl", "rtsp://127.0.0.1:8554/live");
-            Type(d, "txtStreamName", "key1");
-        }
-
         /// <summary>Clicks the settings icon as the mouse does.</summary>
         private static void OpenSettings(CustomRtmpProps d)
         {
-            var icon = Find<PictureBox>(d, "pictureBox1");
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(icon, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 4, 4, 0) });
+            Raise(Find<PictureBox>(d, "pictureBox1"), "OnClick", new MouseEventArgs(MouseButtons.Left, 1, 4, 4, 0));
         }
 
         private static Action<Form> Settings(string preset, string quality, string keyint, string extra, int resolution, string fps, string button = "btnOK")
@@ -112,6 +103,8 @@ namespace CustomRTMP.Tests
                 Find<ComboBox>(d, "cboMode").Text = "VBR";
                 bitrate.Value = 150;
                 seen.Add(buffer.Text);
+                Raise(bitrate, "OnClick", EventArgs.Empty);
+                seen.Add(bitrate.Value.ToString());
                 bitrate.Value = 800;
 
                 // An extra parameter that is not name=value is refused on OK.
@@ -134,7 +127,7 @@ namespace CustomRTMP.Tests
             });
 
             Assert.Equal("Invalid extra parameter \"bframes\": use name=value.", driver.Messages[0]);
-            Assert.Equal(new[] { "2000", "Not set", "fast default", "|1600|veryfast" }, seen);
+            Assert.Equal(new[] { "2000", "Not set", "0", "fast default", "|1600|veryfast" }, seen);
             Assert.Equal(DialogResult.OK, driver.Result);
             Assert.Equal(new[] { "veryfast", "", "2", "800k", "1600k" }, new[] { dialog.Channel.Preset, dialog.Channel.CodecCommands, dialog.Channel.CBR, dialog.Channel.MaxBitrate, dialog.Channel.BufferSize });
         }
