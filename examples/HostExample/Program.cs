@@ -50,20 +50,22 @@ namespace HostExample
         private static void Print(Channel c)
         {
             Console.WriteLine("Saved channel:");
-            Console.WriteLine("  Name: {0}", c.Name);
-            Console.WriteLine("  Description: {0}", c.Description);
-            Console.WriteLine("  Link: {0}", c.Link);
-            Console.WriteLine("  ServiceType: {0}", c.ServiceType);
-            Console.WriteLine("  RtmpUrl: {0}", c.RtmpUrl);
-            Console.WriteLine("  ServerUrl: {0}", c.ServerUrl);
-            Console.WriteLine("  StreamName: {0}", c.StreamName);
-            Console.WriteLine("  Username: {0}  Password: {1}", c.Username, string.IsNullOrEmpty(c.Password) ? "" : "(set)");
-            Console.WriteLine("  VCodec: {0}  Preset: {1}  CodecCommands: {2}", c.VCodec, c.Preset, c.CodecCommands);
-            Console.WriteLine("  MaxBitrate: {0}  BufferSize: {1}  CBR: {2}  AdaptiveBR: {3}", c.MaxBitrate, c.BufferSize, c.CBR, c.AdaptiveBR);
-            Console.WriteLine("  Quality: {0}  KeyInt: {1}  Size: {2}x{3}  Framerate: {4}  Frametime: {5}  AspectMode: {6}", c.Quality, c.KeyInt, c.VideoWidth, c.VideoHeight, c.Framerate, c.Frametime, c.AspectMode);
-            Console.WriteLine("  ACodec: {0}  AudioFormat: {1}  ABitRate: {2}", c.ACodec, c.AudioFormat, c.ABitRate);
-            Console.WriteLine("  RecordStream: {0}  Multitrack: {1}", c.RecordStream, c.Multitrack);
-            Console.WriteLine("  Delay: {0}  rtmp_delay: {1}  rtmp_2ch: {2}", c.Delay, c.GetRtmpConfig("rtmp_delay"), c.GetRtmpConfig("rtmp_2ch"));
+            var settings = new[]
+            {
+                "Name", c.Name, "Description", c.Description, "Link", c.Link, "ServiceType", c.ServiceType,
+                "RtmpUrl", c.RtmpUrl, "ServerUrl", c.ServerUrl, "StreamName", c.StreamName,
+                "Username", c.Username, "Password", string.IsNullOrEmpty(c.Password) ? "" : "(set)",
+                "VCodec", c.VCodec, "Preset", c.Preset, "CodecCommands", c.CodecCommands, "Quality", c.Quality, "KeyInt", c.KeyInt,
+                "MaxBitrate", c.MaxBitrate, "BufferSize", c.BufferSize, "CBR", c.CBR, "AdaptiveBR", c.AdaptiveBR.ToString(),
+                "VideoWidth", c.VideoWidth.ToString(), "VideoHeight", c.VideoHeight.ToString(), "Framerate", c.Framerate, "Frametime", c.Frametime, "AspectMode", c.AspectMode,
+                "ACodec", c.ACodec, "AudioFormat", c.AudioFormat, "ABitRate", c.ABitRate,
+                "RecordStream", c.RecordStream.ToString(), "Multitrack", c.Multitrack.ToString(),
+                "Delay", c.Delay.ToString(), "rtmp_delay", c.GetRtmpConfig("rtmp_delay"), "rtmp_2ch", c.GetRtmpConfig("rtmp_2ch"),
+            };
+            for (var i = 0; i < settings.Length; i += 2)
+            {
+                Console.WriteLine("  {0}: {1}", settings[i], settings[i + 1]);
+            }
         }
 
         private static void StartBroadcast(CustomRtmpProps dialog, Channel channel)

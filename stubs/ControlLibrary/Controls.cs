@@ -92,28 +92,40 @@ namespace XSplit.ControlLibrary
 
     public class ComboBoxEx2 : ComboBox
     {
+        private bool _beforeDropdownRaised;
+
         public delegate void BeforeDropdownEventHandler(object sender, CancelEventArgs e);
 
+        /// <summary>Raised before the list opens; Cancel keeps it closed.</summary>
         public event BeforeDropdownEventHandler BeforeDropdown;
 
         [Browsable(false)]
         public bool IsDroppedDown { get; set; }
 
-        protected override void OnDropDown(EventArgs e)
+        protected override void OnMouseDown(MouseEventArgs e)
         {
-            var handler = BeforeDropdown;
-            var cancel = new CancelEventArgs();
-            if (handler != null)
+            // The list opens from the mouse press, so the event is raised before it.
+            if (!DroppedDown)
             {
-                handler(this, cancel);
+                _beforeDropdownRaised = true;
+                if (RaiseBeforeDropdown())
+                {
+                    return;
+                }
             }
 
-            if (cancel.Cancel)
+            base.OnMouseDown(e);
+        }
+
+        protected override void OnDropDown(EventArgs e)
+        {
+            if (!_beforeDropdownRaised && RaiseBeforeDropdown())
             {
                 DroppedDown = false;
                 return;
             }
 
+            _beforeDropdownRaised = false;
             IsDroppedDown = true;
             base.OnDropDown(e);
         }
@@ -122,6 +134,19 @@ namespace XSplit.ControlLibrary
         {
             IsDroppedDown = false;
             base.OnDropDownClosed(e);
+        }
+
+        /// <summary>Returns true when a handler cancelled the opening.</summary>
+        private bool RaiseBeforeDropdown()
+        {
+            var cancel = new CancelEventArgs();
+            var handler = BeforeDropdown;
+            if (handler != null)
+            {
+                handler(this, cancel);
+            }
+
+            return cancel.Cancel;
         }
     }
 
