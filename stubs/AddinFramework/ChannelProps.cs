@@ -144,12 +144,17 @@ namespace SplitMediaLabs.Xsplit.AddinFramework
 
         protected string vCodecKey
         {
-            get { return cboCodec != null && cboCodec.SelectedItem is KeyValuePair<string, string> ? ((KeyValuePair<string, string>)cboCodec.SelectedItem).Key : SoftwareCodec; }
+            get { return SelectedCodec.Key ?? SoftwareCodec; }
         }
 
         protected string cboCodecText
         {
-            get { return cboCodec != null && cboCodec.SelectedItem is KeyValuePair<string, string> ? ((KeyValuePair<string, string>)cboCodec.SelectedItem).Value : ""; }
+            get { return SelectedCodec.Value ?? ""; }
+        }
+
+        private KeyValuePair<string, string> SelectedCodec
+        {
+            get { return cboCodec != null && cboCodec.SelectedItem is KeyValuePair<string, string> ? (KeyValuePair<string, string>)cboCodec.SelectedItem : default(KeyValuePair<string, string>); }
         }
 
         protected bool isHw { get { return vCodecKey == CapturecardCodec; } }

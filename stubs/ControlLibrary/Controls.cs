@@ -70,7 +70,10 @@ namespace XSplit.ControlLibrary
             AutoInput = true;
             try
             {
-                Value = Math.Max(Math.Max(Minimum, Minimum2), Math.Min(Value, Value - Increment));
+                if (Value > Minimum2)
+                {
+                    Value = Math.Max(Minimum, Math.Max(Minimum2, Value - Increment));
+                }
             }
             finally
             {
