@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using SplitMediaLabs.Xsplit.AddIn;
-using SplitMediaLabs.Xsplit.AddinFramework;
 using Xunit;
 using static CustomRTMP.Tests.DialogDriver;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using SplitMediaLabs.Xsplit.AddIn;
 using SplitMediaLabs.Xsplit.AddinFramework;
