@@ -101,6 +101,19 @@ namespace CustomRTMP.Tests
             Assert.Equal('*', mask);
             Assert.Contains("unsaved changes", driver.Messages[0]);
             Assert.Equal("edited", dialog.Channel.Description);
+
+            // Yes with invalid input shows why and keeps the form open with the edits.
+            var open = false;
+            driver.Messages.Clear();
+            driver.Run(dialog.Channel, d =>
+            {
+                Type(d, "txtName", "");
+                d.Close();
+                open = d.Visible;
+                Click(d, "btnCancel");
+            });
+            Assert.True(open);
+            Assert.Equal("Please enter a name for this output.", driver.Messages[1]);
         }
     }
 }

@@ -133,7 +133,8 @@ namespace SplitMediaLabs.Xsplit.AddIn
             rect.Width -= 1;
             rect.Height -= 1;
 
-            e.Graphics.DrawRectangle(new Pen(Color.FromArgb(169, 169, 169)), rect);
+            using (var pen = new Pen(Color.FromArgb(169, 169, 169)))
+                e.Graphics.DrawRectangle(pen, rect);
 
             e.Dispose();
         }
@@ -145,7 +146,8 @@ namespace SplitMediaLabs.Xsplit.AddIn
             var g = (GroupBox)sender;
 
             e.Graphics.Clear(Color.FromArgb(33, 33, 33));
-            e.Graphics.DrawString(g.Text, g.Font, new SolidBrush(Color.FromArgb(33, 33, 33)), 0, 0);
+            using (var brush = new SolidBrush(Color.FromArgb(33, 33, 33)))
+                e.Graphics.DrawString(g.Text, g.Font, brush, 0, 0);
 
             e.Dispose();
         }
@@ -794,7 +796,11 @@ namespace SplitMediaLabs.Xsplit.AddIn
             {
                 DialogResult ret = frmMessageBox.Show(this, GetLocalizedText("msgSaveBeforeCloseConfirmation"), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (ret == DialogResult.Yes)
+                {
                     btnOK_Click(null, null);
+                    // Invalid input leaves _changed set, and the form stays open with the edits.
+                    e.Cancel = _changed;
+                }
             }
         }
 
@@ -1910,6 +1916,8 @@ namespace SplitMediaLabs.Xsplit.AddIn
                 PositionVESTable();
                 isInteractive = tmp2;
             }
+
+            dlg.Dispose();
         }
 
         private void vec_AfterPositionElements()
