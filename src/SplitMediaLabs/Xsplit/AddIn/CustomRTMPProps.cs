@@ -1970,45 +1970,45 @@ namespace SplitMediaLabs.Xsplit.AddIn
                 ResetVESTable();
 
                 float diff = pnlStrictCBR.Width - x1f;
-                pnlNQuality.Left = (int)Math.Round((double)(pnlNQuality.Left - diff));
-                pnlNMaxKeyint.Left = (int)Math.Round((double)(pnlNMaxKeyint.Left - diff));
+                pnlNQuality.Left = (int)Math.Round(pnlNQuality.Left - diff);
+                pnlNMaxKeyint.Left = (int)Math.Round(pnlNMaxKeyint.Left - diff);
                
                 diff += pnlNPreset.Width;
-                pnlNBuffer.Left = (int)Math.Round((double)(pnlNBuffer.Left - diff));
-                pnlNFPS.Left = (int)Math.Round((double)(pnlNFPS.Left - diff));
-                pnlNResolution.Left = (int)Math.Round((double)(pnlNResolution.Left - diff));
+                pnlNBuffer.Left = (int)Math.Round(pnlNBuffer.Left - diff);
+                pnlNFPS.Left = (int)Math.Round(pnlNFPS.Left - diff);
+                pnlNResolution.Left = (int)Math.Round(pnlNResolution.Left - diff);
                 
-                pnlNExtra.Left = (int)Math.Round((double)(pnlNExtra.Left - diff));
-                pnlNExtra.Width = (int)Math.Round((double)(pnlNExtra.Width + diff));
+                pnlNExtra.Left = (int)Math.Round(pnlNExtra.Left - diff);
+                pnlNExtra.Width = (int)Math.Round(pnlNExtra.Width + diff);
             }
             else if (!pnlNPreset.Visible) // no preset
             {
                 ResetVESTable();
 
                 float diff = pnlNMaxKeyint.Left - pnlStrictCBR.Left - x2f;
-                pnlNMaxKeyint.Left = (int)Math.Round((double)(pnlNMaxKeyint.Left - diff));
+                pnlNMaxKeyint.Left = (int)Math.Round(pnlNMaxKeyint.Left - diff);
 
                 diff += pnlNPreset.Width + pnlNBuffer.Width;
-                pnlNFPS.Left = (int)Math.Round((double)(pnlNFPS.Left - diff));
-                pnlNResolution.Left = (int)Math.Round((double)(pnlNResolution.Left - diff));
+                pnlNFPS.Left = (int)Math.Round(pnlNFPS.Left - diff);
+                pnlNResolution.Left = (int)Math.Round(pnlNResolution.Left - diff);
 
                 diff += pnlNExtra.Width;
-                pnlNResolution.Width = (int)Math.Round((double)(pnlNResolution.Width + diff));
+                pnlNResolution.Width = (int)Math.Round(pnlNResolution.Width + diff);
             }
             else if (!pnlStrictCBR.Visible) // no strictcbr
             {
                 ResetVESTable();
 
                 float diff = pnlNQuality.Left - pnlStrictCBR.Left - x2f;
-                pnlNQuality.Left = (int)Math.Round((double)(pnlNQuality.Left - diff));
-                pnlNPreset.Left = (int)Math.Round((double)(pnlNPreset.Left - diff));
-                pnlNMaxKeyint.Left = (int)Math.Round((double)(pnlNMaxKeyint.Left - diff));
-                pnlNBuffer.Left = (int)Math.Round((double)(pnlNBuffer.Left - diff));
-                pnlNFPS.Left = (int)Math.Round((double)(pnlNFPS.Left - diff));
-                pnlNResolution.Left = (int)Math.Round((double)(pnlNResolution.Left - diff));
+                pnlNQuality.Left = (int)Math.Round(pnlNQuality.Left - diff);
+                pnlNPreset.Left = (int)Math.Round(pnlNPreset.Left - diff);
+                pnlNMaxKeyint.Left = (int)Math.Round(pnlNMaxKeyint.Left - diff);
+                pnlNBuffer.Left = (int)Math.Round(pnlNBuffer.Left - diff);
+                pnlNFPS.Left = (int)Math.Round(pnlNFPS.Left - diff);
+                pnlNResolution.Left = (int)Math.Round(pnlNResolution.Left - diff);
 
-                pnlNExtra.Left = (int)Math.Round((double)(pnlNExtra.Left - diff));
-                pnlNExtra.Width = (int)Math.Round((double)(pnlNExtra.Width + diff));
+                pnlNExtra.Left = (int)Math.Round(pnlNExtra.Left - diff);
+                pnlNExtra.Width = (int)Math.Round(pnlNExtra.Width + diff);
             }
             else
             {
@@ -2048,41 +2048,41 @@ namespace SplitMediaLabs.Xsplit.AddIn
             pnlNFPS.Width = (int)(57 * x1f);
             pnlNResolution.Width = (int)(68 * x1f);
 
-            pnlNQuality.Left = (int)Math.Round((double)(pnlStrictCBR.Right - x1f));
+            pnlNQuality.Left = (int)Math.Round(pnlStrictCBR.Right - x1f);
 
             if (isAdaptiveCbr)
             {
-                pnlStrictCBR.Width = (int)Math.Round((double)(110 * Utils.DpiScaleX));
+                pnlStrictCBR.Width = (int)Math.Round(110 * Utils.DpiScaleX);
                 lblStrictCBR.Text = "Strict / Adaptive CBR";
                 lblVAdaptiveCBR.Visible = true;
             }
             else
             {
-                pnlStrictCBR.Width = (int)Math.Round((double)(57 * Utils.DpiScaleX));
+                pnlStrictCBR.Width = (int)Math.Round(57 * Utils.DpiScaleX);
                 lblStrictCBR.Text = "Strict CBR";
                 lblVAdaptiveCBR.Visible = false;
             }
 
             if (isVbr && !isHw)
-                pnlNMaxKeyint.Left = (int)Math.Round((double)(pnlStrictCBR.Right - x1f));
+                pnlNMaxKeyint.Left = (int)Math.Round(pnlStrictCBR.Right - x1f);
             else
             {
-                pnlNMaxKeyint.Left = (int)Math.Round((double)(pnlNQuality.Right - x1f));
+                pnlNMaxKeyint.Left = (int)Math.Round(pnlNQuality.Right - x1f);
 
                 if (!isVbr && (isAV1 || isAV1NV || isQS2 || isQS2Hevc || isVCE2 || isVceHevc || isAV1AMD || isNV2 || isNVHevc))
                 {
-                    pnlNMaxKeyint.Left = (int)Math.Round((double)(pnlNMaxKeyint.Left - pnlNQuality.Width - x1f));
+                    pnlNMaxKeyint.Left = (int)Math.Round(pnlNMaxKeyint.Left - pnlNQuality.Width - x1f);
                 }
             }
             
 
-            pnlNPreset.Left = (int)Math.Round((double)(pnlNMaxKeyint.Right - x1f));
-            pnlNBuffer.Left = (int)Math.Round((double)(pnlNPreset.Right - x1f));
-            pnlNFPS.Left = (int)Math.Round((double)(pnlNBuffer.Right - x1f));
-            pnlNResolution.Left = (int)Math.Round((double)(pnlNFPS.Right - x1f));
+            pnlNPreset.Left = (int)Math.Round(pnlNMaxKeyint.Right - x1f);
+            pnlNBuffer.Left = (int)Math.Round(pnlNPreset.Right - x1f);
+            pnlNFPS.Left = (int)Math.Round(pnlNBuffer.Right - x1f);
+            pnlNResolution.Left = (int)Math.Round(pnlNFPS.Right - x1f);
 
 
-            pnlNExtra.Left = (int)Math.Round((double)(pnlNResolution.Right - x1f));
+            pnlNExtra.Left = (int)Math.Round(pnlNResolution.Right - x1f);
             if ((isVbr && !isHw) || (!isVbr && (isAV1 || isAV1NV || isQS2 || isQS2Hevc || isVCE2 || isVceHevc || isAV1AMD || isNV2 || isNVHevc)))
             {
                 pnlNExtra.Width += pnlNConfigure.Left - pnlNExtra.Right;
