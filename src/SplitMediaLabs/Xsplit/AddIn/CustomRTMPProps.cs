@@ -1195,7 +1195,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
             SplitPresetsAndCommandsFiles(_preset, Channel);
 
             // force clear manual quality value on CBR
-            if (_cbrmode == "1" || _cbrmode == "2" || System.Text.RegularExpressions.Regex.IsMatch(_quality, NotSet, System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+            if (_cbrmode == "1" || _cbrmode == "2" || Regex.IsMatch(_quality, NotSet, RegexOptions.IgnoreCase))
             {
                 Channel.Quality = "";
             }
@@ -2172,8 +2172,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
         string GetResolutionsText(int width, int height)
         {
             var resolutions = GetSupportedResolutions(cboCodecText);
-            var idx = -1;
-            idx = resolutions.FindIndex(res => (res.Width == width && res.Height == height));
+            var idx = resolutions.FindIndex(res => (res.Width == width && res.Height == height));
 
             // Index 0 stands for the mixer's own resolution, so both 0 and a size not in the list
             // show "Current".
@@ -2186,10 +2185,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
         int GetResolutionsIndex(int width, int height)
         {
             var resolutions = GetSupportedResolutions(cboCodecText);
-            var idx = -1;
-            idx = resolutions.FindIndex(res => (res.Width == width && res.Height == height));
-
-            return idx;
+            return resolutions.FindIndex(res => (res.Width == width && res.Height == height));
         }
 
         void GetResolutionValues(int index, out int width, out int height)
@@ -2481,8 +2477,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
             {
                 if (channel.IsWhipServiceTypeNow)
                 {
-                    var newProto = "whip";
-                    url = $"{newProto}://{channel.ServerUrl}";
+                    url = $"whip://{channel.ServerUrl}";
                 }
                 else if ("srt".Equals(channel.ServiceType) ||
                     "rtsp".Equals(channel.ServiceType))

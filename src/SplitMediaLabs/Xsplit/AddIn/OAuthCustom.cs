@@ -106,7 +106,6 @@ namespace SplitMediaLabs.Xsplit.AddIn
                     {
                         this.mre = new ManualResetEvent(false);
 
-                        const bool isToWaitForAuth = true;
                         this.startBwTest(streamArgs);
 
                         long waitFor = 0;
@@ -124,8 +123,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
                                 && !this._connectSuccess.HasValue 
                                 && !this._connectionRejected.HasValue 
                                 && !this._connectAuthRejected.HasValue
-                                && !XSplit.ControlLibrary.Utils.DoEvents() // Also need to accomplish message processing somewhere
-                                && isToWaitForAuth != false);
+                                && !XSplit.ControlLibrary.Utils.DoEvents()); // Also need to accomplish message processing somewhere
 
                         // Stopping only when the start call reported success keeps a stop request
                         // from going out for a test that never began.
@@ -208,7 +206,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
 
         private void ResetRtmpStatus()
         {
-            this._connectSuccess = this._connectAuthRejected = this._connectAuthSuccess = this._connectionRejected = this._connectSuccess = null;
+            this._connectSuccess = this._connectAuthRejected = this._connectAuthSuccess = this._connectionRejected = null;
         }
 
         public override bool GetRtmp(out string rtmpUrl, out string streamName)
