@@ -1245,7 +1245,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
                     Channel.Framerate = _framerate;
                     // Frametime is counted in 100 ns units, so 30 fps gives round(10000000 / 30) =
                     // 333333.
-                    var ft = (int)Math.Round(10000000 / framerateValue);
+                    var ft = (int)Math.Round(TimeSpan.TicksPerSecond / framerateValue);
                     Channel.Frametime = ft.ToString();
                     Channel.DontUseDefaultMixerFPS = true;
                 }
@@ -1339,7 +1339,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
             
             // Keys other than 0 to 9 on the main row (48 to 57) or the numeric pad (96 to 105) do
             // not change the buffer.
-            if ((keyValue < 96 || keyValue > 105) && (keyValue < 48 || keyValue > 57))
+            if ((keyValue < (int)Keys.NumPad0 || keyValue > (int)Keys.NumPad9) && (keyValue < (int)Keys.D0 || keyValue > (int)Keys.D9))
             {
                 return;
             }
