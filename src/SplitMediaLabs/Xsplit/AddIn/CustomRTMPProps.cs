@@ -209,12 +209,12 @@ namespace SplitMediaLabs.Xsplit.AddIn
             txtName.Text = Channel.Name;
             txtDescription.Text = Channel.Description;
             
-            string serviceType2 = string.IsNullOrEmpty(Channel.ServiceType) ? "" : Channel.ServiceType.ToLower();
+            string serviceType = string.IsNullOrEmpty(Channel.ServiceType) ? "" : Channel.ServiceType.ToLower();
 
             // A service type outside the four known values is treated as the older storage layout.
             // The URL then comes only from RtmpUrl and is blanked if it does not validate against
             // the service type currently selected in the combo box.
-            if (!ServiceTypes.ContainsValue(serviceType2))
+            if (!ServiceTypes.ContainsValue(serviceType))
             {
                 //keep old logic just in case
                 if (IsValidServerUrl(Channel.RtmpUrl, cboServiceType.SelectedValue as string))
@@ -228,7 +228,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
             }
             else
             {
-                cboServiceType.SelectedValue = serviceType2;
+                cboServiceType.SelectedValue = serviceType;
 
                 // Known service types keep their address in ServerUrl; RtmpUrl is the fallback for
                 // channels that hold the address only there.
@@ -850,11 +850,11 @@ namespace SplitMediaLabs.Xsplit.AddIn
                 // The Speex parameters are read through a method with seven by-ref arguments.
                 // Invoke writes the results back into the array, which is why the values are read
                 // back from ret afterwards.
-                var method2 = Channel.GetType().GetMethod("GetSpeexParams", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public, null, new Type[] { typeof(Decimal).MakeByRefType(), typeof(Boolean).MakeByRefType(), typeof(String).MakeByRefType(), typeof(Int32).MakeByRefType(), typeof(Boolean).MakeByRefType(), typeof(Boolean).MakeByRefType(), typeof(Boolean).MakeByRefType() }, null);
+                var getSpeexParams = Channel.GetType().GetMethod("GetSpeexParams", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public, null, new Type[] { typeof(Decimal).MakeByRefType(), typeof(Boolean).MakeByRefType(), typeof(String).MakeByRefType(), typeof(Int32).MakeByRefType(), typeof(Boolean).MakeByRefType(), typeof(Boolean).MakeByRefType(), typeof(Boolean).MakeByRefType() }, null);
 
                 if (Regex.IsMatch(audioCodec, "libspeexext", RegexOptions.IgnoreCase))
                 {
-                    if (method2 != null)
+                    if (getSpeexParams != null)
                     {
                         decimal iModeID = 0;
                         bool bVBR = false;
@@ -865,7 +865,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
                         bool bHPF = false;
 
                         object[] ret = new object[] { iModeID, bVBR, sBitRate, iQuality, bVAD, bDTX, bHPF };
-                        method2.Invoke(Channel, ret);
+                        getSpeexParams.Invoke(Channel, ret);
 
                         iModeID = Convert.ToDecimal(ret[0]);
                         bVBR = Convert.ToBoolean(ret[1]);
@@ -1309,7 +1309,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
 
         private void numMaxBitrate_KeyUp(object sender, KeyEventArgs e)
         {
-            var modeWasChanged = _numMaxBitrateValueChangedByWheel;
+            var changedByWheel = _numMaxBitrateValueChangedByWheel;
             _numMaxBitrateValueChangedByWheel = false;
 
             if (e.Alt || e.Control || e.Shift)
@@ -1319,7 +1319,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
 
             // When the wheel was used last, the arrow keys step the value here by hand, one
             // Increment at a time and only while it stays within Minimum and Maximum.
-            if (modeWasChanged)
+            if (changedByWheel)
             {
                 // up arrow
                 if (e.KeyCode == Keys.Up)
@@ -1465,7 +1465,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
                 {
                     // isInteractive is cleared around the prompt and reset so that setting
                     // SelectedIndex to 0 re-enters this handler without a second license prompt.
-                    var tmp = isInteractive;
+                    var wasInteractive = isInteractive;
                     if (isInteractive)
                     {
                         isInteractive = false;
@@ -1479,7 +1479,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
                         }
                     }
                     cboCodec.SelectedIndex = 0;
-                    isInteractive = tmp;
+                    isInteractive = wasInteractive;
                 }
             }
             else
@@ -1541,14 +1541,14 @@ namespace SplitMediaLabs.Xsplit.AddIn
 
 
                     _preset = Channel.Preset;
-                    var tmp = ChannelDefaults.Clone();
+                    var defaults = ChannelDefaults.Clone();
 
                     // The preset string is "preset&commands". Only the part before "&" is replaced
                     // by the codec's default, then the commands are added back.
                     int index = _preset.IndexOf("&");
                     bool hasCodecCommands = index > -1;
                     _preset = hasCodecCommands ? _preset.Remove(index) : _preset;
-                    if (GetDefaultPreset(ref _preset, tmp))
+                    if (GetDefaultPreset(ref _preset, defaults))
                     {
                         if (hasCodecCommands)
                             _preset = string.Format("{0}{1}", _preset, Channel.Preset.Substring(index));
@@ -1556,7 +1556,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
 
                     if (string.IsNullOrEmpty(_preset) || Regex.IsMatch(_preset, NotSet, RegexOptions.IgnoreCase))
                     {
-                        _preset = CombinePresetsAndCommandsFiles(tmp);
+                        _preset = CombinePresetsAndCommandsFiles(defaults);
                     }
                     if (cboCodec.SelectedIndex != -1)
                     {
@@ -1728,9 +1728,9 @@ namespace SplitMediaLabs.Xsplit.AddIn
             dlg.keyint = lblNVKeyint.Text;
 
             string[] param = _preset.Split(new string[] { "&" }, 2, StringSplitOptions.RemoveEmptyEntries);
-            var tmp = ChannelDefaults2.Clone();
+            var defaults = ChannelDefaults2.Clone();
             if (isNV)
-                tmp.Preset = "DEFAULT";
+                defaults.Preset = "DEFAULT";
             // Software encoders show the text after "&" as extra parameters. Hardware encoders
             // show the preset with the stored and default preset names removed.
             if (!isHw && !isQS)
@@ -1747,9 +1747,9 @@ namespace SplitMediaLabs.Xsplit.AddIn
                             foreach (var item in Channel.NVENCPresets)
                                 temp.Remove(item);
                         }
-                        if (tmp.NVENCPresets.Length > 0)
+                        if (defaults.NVENCPresets.Length > 0)
                         {
-                            foreach (var item in tmp.NVENCPresets)
+                            foreach (var item in defaults.NVENCPresets)
                                 temp.Remove(item);
                         }
                     }
@@ -1760,9 +1760,9 @@ namespace SplitMediaLabs.Xsplit.AddIn
                             foreach (var item in Channel.X264Presets)
                                 temp.Remove(item);
                         }
-                        if (tmp.X264Presets.Length > 0)
+                        if (defaults.X264Presets.Length > 0)
                         {
-                            foreach (var item in tmp.X264Presets)
+                            foreach (var item in defaults.X264Presets)
                                 temp.Remove(item);
                         }
                     }
@@ -1780,29 +1780,29 @@ namespace SplitMediaLabs.Xsplit.AddIn
                 dlg.param = _customPreset[cboCodec.SelectedIndex];
             }
 
-            dlg.d_buffer = tmp.BufferSize.Replace("k", "");
-            dlg.d_preset = GetDefaultPreset2(tmp);
+            dlg.d_buffer = defaults.BufferSize.Replace("k", "");
+            dlg.d_preset = GetDefaultPreset2(defaults);
 
             int qval;
             // Default quality is shown inverted against 35; an unparsable value shows as 10.
-            dlg.d_quality = int.TryParse(tmp.Quality, out qval) ? (35 - qval).ToString() : "10";
+            dlg.d_quality = int.TryParse(defaults.Quality, out qval) ? (35 - qval).ToString() : "10";
 
-            dlg.d_keyint = isAV1 || isQS || isQS2 || isQS2Hevc ? "4" : string.IsNullOrEmpty(tmp.KeyInt) || tmp.KeyInt == "default" ? "2" : tmp.KeyInt;
-            dlg.d_param = tmp.CodecCommands;
+            dlg.d_keyint = isAV1 || isQS || isQS2 || isQS2Hevc ? "4" : string.IsNullOrEmpty(defaults.KeyInt) || defaults.KeyInt == "default" ? "2" : defaults.KeyInt;
+            dlg.d_param = defaults.CodecCommands;
             byte ct;
             var cbr = false;
-            var mode1 = BitrateEncoding.CfrVbr;
+            var defaultMode = BitrateEncoding.CfrVbr;
             // Only a CBR value defined in BitrateEncoding is decoded, with its flags choosing the
             // default mode and the strict CBR setting.
-            if (byte.TryParse(tmp.CBR, out ct) && Enum.IsDefined(typeof(BitrateEncoding), ct))
+            if (byte.TryParse(defaults.CBR, out ct) && Enum.IsDefined(typeof(BitrateEncoding), ct))
             {
-                var mode2 = (BitrateEncoding)ct;
-                if ((mode2 & BitrateEncoding.CrfCbr) != 0)
-                    mode1 = BitrateEncoding.AverMedia;
-                cbr = (mode2 & BitrateEncoding.StrictCbr) != 0;
+                var defaultEncoding = (BitrateEncoding)ct;
+                if ((defaultEncoding & BitrateEncoding.CrfCbr) != 0)
+                    defaultMode = BitrateEncoding.AverMedia;
+                cbr = (defaultEncoding & BitrateEncoding.StrictCbr) != 0;
             }
 
-            dlg.d_mode = mode1.ToString();
+            dlg.d_mode = defaultMode.ToString();
             dlg.d_cbr = cbr;
 
             veconfig = dlg;
@@ -1854,39 +1854,39 @@ namespace SplitMediaLabs.Xsplit.AddIn
 
             if ((!isHw && !dlg.buffer.Equals(lblNVBuffer.Text)) || !dlg.keyint.Equals(lblNVKeyint.Text))
             {
-                decimal _return = 0;
+                decimal value = 0;
                 if (!isHw)
                 {
-                    decimal.TryParse(dlg.buffer, NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out _return);
+                    decimal.TryParse(dlg.buffer, NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out value);
                     if (numMaxBitrate.Value < DefaultMinBitrate)
                     {
-                        _return = 0;
+                        value = 0;
                         lblNVBuffer.Text = NotSet;
                     }
                     else
                     {
-                        lblNVBuffer.Text = _return.ToString();
+                        lblNVBuffer.Text = value.ToString();
                     }
-                    _bufferVal = _return;
+                    _bufferVal = value;
                 }
                 if (!dlg.keyint.Equals(lblNVKeyint.Text))
                 {
                     // An unparsable key interval saves as "default". For hardware encoders, a
                     // parsed value also becomes the GOP length in seconds.
-                    if (!decimal.TryParse(dlg.keyint, NumberStyles.Float, NumberFormatInfo.InvariantInfo, out _return))
+                    if (!decimal.TryParse(dlg.keyint, NumberStyles.Float, NumberFormatInfo.InvariantInfo, out value))
                     {
                         if (isHw)
                         {
-                            _return = 10;
+                            value = 10;
                         }
                         _keyint = lblNVKeyint.Text = "default";
                     }
                     else
                     {
-                        _keyint = _return.ToString();
-                        lblNVKeyint.Text = _return.ToString();
+                        _keyint = value.ToString();
+                        lblNVKeyint.Text = value.ToString();
                         if (isHw)
-                            _gopsec = _return;
+                            _gopsec = value;
                     }
                 }
             }
@@ -1911,10 +1911,10 @@ namespace SplitMediaLabs.Xsplit.AddIn
 
             if (dlg.codec == "0")
             {
-                var tmp2 = isInteractive;
+                var wasInteractive = isInteractive;
                 isInteractive = false;
                 PositionVESTable();
-                isInteractive = tmp2;
+                isInteractive = wasInteractive;
             }
 
             dlg.Dispose();
@@ -2036,9 +2036,8 @@ namespace SplitMediaLabs.Xsplit.AddIn
 
         void ResetVESTable()
         {
-            // isVbr is true for every mode except "0", which is the reverse of what the name
-            // suggests; the layout below relies on that.
-            var isVbr = _cbrmode != "0";
+            // Every mode except "0" (VBR) is CBR.
+            var isCbr = _cbrmode != "0";
             var isAdaptiveCbr = _cbrmode == "2";
 
             // Widths are in unscaled pixels multiplied by the DPI scale, so at 150% the extra
@@ -2063,13 +2062,13 @@ namespace SplitMediaLabs.Xsplit.AddIn
                 lblVAdaptiveCBR.Visible = false;
             }
 
-            if (isVbr && !isHw)
+            if (isCbr && !isHw)
                 pnlNMaxKeyint.Left = (int)Math.Round(pnlStrictCBR.Right - x1f);
             else
             {
                 pnlNMaxKeyint.Left = (int)Math.Round(pnlNQuality.Right - x1f);
 
-                if (!isVbr && (isAV1 || isAV1NV || isQS2 || isQS2Hevc || isVCE2 || isVceHevc || isAV1AMD || isNV2 || isNVHevc))
+                if (!isCbr && (isAV1 || isAV1NV || isQS2 || isQS2Hevc || isVCE2 || isVceHevc || isAV1AMD || isNV2 || isNVHevc))
                 {
                     pnlNMaxKeyint.Left = (int)Math.Round(pnlNMaxKeyint.Left - pnlNQuality.Width - x1f);
                 }
@@ -2083,7 +2082,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
 
 
             pnlNExtra.Left = (int)Math.Round(pnlNResolution.Right - x1f);
-            if ((isVbr && !isHw) || (!isVbr && (isAV1 || isAV1NV || isQS2 || isQS2Hevc || isVCE2 || isVceHevc || isAV1AMD || isNV2 || isNVHevc)))
+            if ((isCbr && !isHw) || (!isCbr && (isAV1 || isAV1NV || isQS2 || isQS2Hevc || isVCE2 || isVceHevc || isAV1AMD || isNV2 || isNVHevc)))
             {
                 pnlNExtra.Width += pnlNConfigure.Left - pnlNExtra.Right;
             }
@@ -2526,13 +2525,13 @@ namespace SplitMediaLabs.Xsplit.AddIn
         {
             var serviceType = cboServiceType.SelectedValue as string;
             // The stream delay applies only to RTMP; WHIP, SRT and RTSP turn it off.
-            var isSrt = serviceType == "whip" || serviceType == "srt" || serviceType == "rtsp";
-            if (isSrt)
+            var isWhipSrtOrRtsp = serviceType == "whip" || serviceType == "srt" || serviceType == "rtsp";
+            if (isWhipSrtOrRtsp)
             {
                 chkStreamDelay.Checked = false;
             }
 
-            chkStreamDelay.Enabled = !isSrt;
+            chkStreamDelay.Enabled = !isWhipSrtOrRtsp;
         }
 
         void checkAudioCodecWithServiceType()

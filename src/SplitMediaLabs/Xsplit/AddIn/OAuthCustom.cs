@@ -216,14 +216,14 @@ namespace SplitMediaLabs.Xsplit.AddIn
             rtmpUrl = streamName = null;
             if (this._parent != null)
             {
-                var appSettings = this._parent.Channel;
-                if (appSettings != null)
+                var channel = this._parent.Channel;
+                if (channel != null)
                 {
-                    rtmpUrl = appSettings.RtmpUrl;
-                    streamName = appSettings.StreamName;
+                    rtmpUrl = channel.RtmpUrl;
+                    streamName = channel.StreamName;
                     // The server address is checked and may be rewritten before the empty check
                     // below.
-                    this._parent.ValidateServerUrl(ref rtmpUrl, appSettings);
+                    this._parent.ValidateServerUrl(ref rtmpUrl, channel);
 
                     if (string.IsNullOrEmpty(rtmpUrl))
                     {
@@ -231,15 +231,15 @@ namespace SplitMediaLabs.Xsplit.AddIn
                     }
 
                     // WHIP special handling
-                    if (appSettings.IsWhipServiceTypeNow)
+                    if (channel.IsWhipServiceTypeNow)
                     {
                         // No recording
-                        appSettings.RecordStream = false;
+                        channel.RecordStream = false;
                     }
-                    else if ("srt".Equals(appSettings.ServiceType) || "rtsp".Equals(appSettings.ServiceType))
+                    else if ("srt".Equals(channel.ServiceType) || "rtsp".Equals(channel.ServiceType))
                     {
                         // No delay
-                        appSettings.Delay = 0;
+                        channel.Delay = 0;
                     }
                     else if (!rtmpUrl.StartsWith("rtp://", StringComparison.InvariantCultureIgnoreCase))
                     {
@@ -251,15 +251,15 @@ namespace SplitMediaLabs.Xsplit.AddIn
 
                         // Login details are applied only when both are given; otherwise both are
                         // cleared so earlier values do not carry over.
-                        if (!string.IsNullOrEmpty(appSettings.Username) && !string.IsNullOrEmpty(appSettings.Password))
+                        if (!string.IsNullOrEmpty(channel.Username) && !string.IsNullOrEmpty(channel.Password))
                         {
-                            appSettings.SetRtmpConfig("rtmp_user", appSettings.Username);
-                            appSettings.SetRtmpConfig("rtmp_pwd", appSettings.Password);
+                            channel.SetRtmpConfig("rtmp_user", channel.Username);
+                            channel.SetRtmpConfig("rtmp_pwd", channel.Password);
                         }
                         else
                         {
-                            appSettings.SetRtmpConfig("rtmp_user", null);
-                            appSettings.SetRtmpConfig("rtmp_pwd", null);
+                            channel.SetRtmpConfig("rtmp_user", null);
+                            channel.SetRtmpConfig("rtmp_pwd", null);
                         }
                     }
                 }
