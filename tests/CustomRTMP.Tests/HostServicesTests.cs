@@ -6,7 +6,7 @@ using static CustomRTMP.Tests.DialogDriver;
 
 namespace CustomRTMP.Tests
 {
-    public class HostJobsTests
+    public class HostServicesTests
     {
         [Fact]
         public void StreamDelay_NeedsTheSubscription_ThenIsSavedInMilliseconds()
