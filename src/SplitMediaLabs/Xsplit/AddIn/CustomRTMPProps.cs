@@ -1667,7 +1667,7 @@ namespace SplitMediaLabs.Xsplit.AddIn
             var pb = sender as PictureBox;
             // The cast relies on this being wired only to a mouse click, where e is a
             // MouseEventArgs.
-            var mea = (System.Windows.Forms.MouseEventArgs)e;
+            var mea = (MouseEventArgs)e;
 
             var dlg = new VideoEncodingConfig();
             dlg.Location = pb.PointToScreen(mea.Location);
