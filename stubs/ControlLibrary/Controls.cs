@@ -129,14 +129,7 @@ namespace XSplit.ControlLibrary
             }
 
             _beforeDropdownRaised = false;
-            IsDroppedDown = true;
             base.OnDropDown(e);
-        }
-
-        protected override void OnDropDownClosed(EventArgs e)
-        {
-            IsDroppedDown = false;
-            base.OnDropDownClosed(e);
         }
 
         /// <summary>Returns true when a handler cancelled the opening.</summary>
